@@ -32,9 +32,7 @@ public class LevelCompletePanel : MonoBehaviour
 		Result.text = fenladex.NumberFormatter.FormatTime((int)LevelCompleteMevent.LevelComplete.Score);
 
 		int star = (int)LevelCompleteMevent.LevelComplete.Stars;
-		// Stars are indexed from 1, so the array needs one more entry than the highest star count;
-		// element 0 is never activated.
-		for (int i = 1; i <= star; i++)
+		for (int i = 0; i < star; i++)
 		{
 			Stars[i].SetActive(true);
 		}

@@ -18,6 +18,10 @@ public class MiniMapRenderer : MonoBehaviour
 		// draws one frame with shaders picked by their RenderType tag.
 		cam.enabled = false;
 		cam.RenderWithShader(ReplaceShader, "RenderType");
+		if (WriteMaps)
+		{
+			WriteMapToDisk();
+		}
 	}
 
 	void WriteMapToDisk()
