@@ -65,8 +65,7 @@ public static class Program
 				Frames(1);
 				break;
 			case "touch":
-				var touch = new Touch { position = new Vector2(Num(w[1]), Num(w[2])), phase = Enum.Parse<TouchPhase>(w[3]), tapCount = 1 };
-				touch.fingerId = w.Length > 4 ? int.Parse(w[4]) : 0;
+				var touch = new Touch { position = new Vector2(Num(w[1]), Num(w[2])), phase = Enum.Parse<TouchPhase>(w[3]), tapCount = 1, fingerId = w.Length > 4 ? int.Parse(w[4]) : 0 };
 				Input.touches = new[] { touch };
 				Frames(1);
 				break;

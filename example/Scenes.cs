@@ -190,8 +190,9 @@ public static class Scenes
 	static GameObject Widget(string name, GameObject parent)
 	{
 		var widget = Obj(name, parent);
-		widget.AddComponent<SlideInOut>().SlideAxis = SlideInOut.Axis.Y;
-		widget.GetComponent<SlideInOut>().From = 100;
+		var slide = widget.AddComponent<SlideInOut>();
+		slide.SlideAxis = SlideInOut.Axis.Y;
+		slide.From = 100;
 		return widget;
 	}
 }
