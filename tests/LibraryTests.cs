@@ -51,6 +51,28 @@ public class LibraryTests : GameTest
 	}
 
 	[Fact]
+	public void ImmediateFadeAndSlideStopTheRunningTween()
+	{
+		var panel = new GameObject("Jumped");
+		var fade = panel.AddComponent<FadeInOut>();
+		var slide = panel.AddComponent<SlideInOut>();
+		fade.TriggerOnStart = slide.TriggerOnStart = false;
+		slide.From = -800;
+		int done = 0;
+		fade.Done += () => done++;
+		slide.Done += () => done++;
+		fade.StartAnim(Anim.InOut.In);
+		slide.StartAnim(Anim.InOut.In);
+		Do("frames 2");
+		fade.StartAnim(Anim.InOut.Out, true);
+		slide.StartAnim(Anim.InOut.Out, true);
+		Seconds(0.6f);
+		Assert.Equal(2, done);
+		Assert.Equal(0f, panel.GetComponent<CanvasGroup>().alpha);
+		Assert.Equal(-800f, panel.transform.localPosition.x);
+	}
+
+	[Fact]
 	public void SequencerStaggersDirectChildrenAndCloseButtonClosesOnce()
 	{
 		Do("wait 1", "click MenuButton");

@@ -99,7 +99,7 @@ public class InterstitialHelper : MonoBehaviour
 
 	public bool IsReady
 	{
-		get { return Advertisement.IsReady();}
+		get { return Advertisement.IsReady(RewardedAdId);}
 	}
 
 	Promise ShowAdDo(bool rewarded)
@@ -136,7 +136,7 @@ public class InterstitialHelper : MonoBehaviour
 		}
 
 
-		if (Advertisement.IsReady())
+		if (Advertisement.IsReady(rewarded ? RewardedAdId : NormalAdId))
 		{
 			var sceneLoader = Dependencies.Get<SceneLoader>();
 			sceneLoader.ShowLoadingScreen();

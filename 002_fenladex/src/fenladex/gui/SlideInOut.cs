@@ -98,7 +98,12 @@ namespace fenladex.gui
             if (immediate)
             {
                 // Jumps to the end and calls Complete synchronously, which may start an out
-                // animation or destroy the object.
+                // animation or destroy the object. A running tween is killed so it neither moves
+                // away from the end nor calls Complete again.
+                if (tween != null)
+                {
+                    tween.Kill();
+                }
                 rect.anchoredPosition3D = finishPos;
                 Complete();
                 return;
