@@ -53,16 +53,18 @@ namespace fenladex.gui
                 delay = DelayOut;
             }
 
+            // Killing the previous tween, before a jump to the end too, stops two fades from competing
+            // and keeps its OnComplete from firing.
+            if (tween != null)
+            {
+                tween.Kill();
+            }
+
             //set to end?
             if (immediate)
             {
                 // Jumps to the end and calls Complete synchronously, which may start an out
-                // animation or destroy the object. A running tween is killed so it neither moves
-                // away from the end nor calls Complete again.
-                if (tween != null)
-                {
-                    tween.Kill();
-                }
+                // animation or destroy the object.
                 cg.alpha = finish;
                 Complete();
                 return;
@@ -81,12 +83,6 @@ namespace fenladex.gui
             tParam.SetEase(ease);
             tParam.SetDelay(delay);
 
-            // Killing the previous tween stops two fades from competing and keeps its OnComplete
-            // from firing.
-            if (tween != null)
-            {
-                tween.Kill();
-            }
             tween = cg.DOFade(finish, Duration).SetAs(tParam).OnComplete(Complete);
         }
     }

@@ -94,16 +94,18 @@ namespace fenladex.gui
                 finishPos.z = finish;
             }
 
+            // Killing the previous tween, before a jump to the end too, stops two slides from competing
+            // and keeps its OnComplete from firing.
+            if (tween != null)
+            {
+                tween.Kill();
+            }
+
             //set to end?
             if (immediate)
             {
                 // Jumps to the end and calls Complete synchronously, which may start an out
-                // animation or destroy the object. A running tween is killed so it neither moves
-                // away from the end nor calls Complete again.
-                if (tween != null)
-                {
-                    tween.Kill();
-                }
+                // animation or destroy the object.
                 rect.anchoredPosition3D = finishPos;
                 Complete();
                 return;
@@ -122,12 +124,6 @@ namespace fenladex.gui
             tParam.SetEase(ease);
             tParam.SetDelay(delay);
 
-            // Killing the previous tween stops two slides from competing and keeps its OnComplete
-            // from firing.
-            if (tween != null)
-            {
-                tween.Kill();
-            }
             tween = rect.DOAnchorPos3D(finishPos, Duration).SetAs(tParam).OnComplete(Complete);
         }
     }
