@@ -120,7 +120,7 @@ public static class Program
 		}
 	}
 
-	/// <summary> The active scene tree with what the jobs change; inactive objects are marked off. </summary>
+	/// <summary> The active scene tree with what the game changes; inactive objects are marked off. </summary>
 	public static string Show()
 	{
 		var touches = Dependencies.Get<TouchInput>().Touches.Select(t => t.FingerId + ":" + t.Position + " " + t.Phase + (t.StationaryTapCount > 0 ? " tap" : ""));

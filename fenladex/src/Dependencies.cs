@@ -24,7 +24,7 @@ public class Dependencies {
             Debug.LogWarning("Missing Object: "+typeof(T));
         }
 
-        return (T)(object)null;
+        return null;
     }
 
 }

@@ -35,8 +35,7 @@ public class InterstitialHelper : MonoBehaviour
 
 	void Start()
 	{
-		string gameId = null;
-		gameId = androidGameId;
+		string gameId = androidGameId;
 
 		if (Advertisement.isSupported)
 		{
@@ -148,7 +147,7 @@ public class InterstitialHelper : MonoBehaviour
 				resultCallback = HandleShowResult
 			};
 
-			Advertisement.Show(rewarded ? RewardedAdId : string.Empty, options);
+			Advertisement.Show(rewarded ? RewardedAdId : NormalAdId, options);
 
 			attemptsSinceAd = 0;
 			// Real time is used so the interval keeps counting while the time scale is zero.

@@ -31,7 +31,7 @@ public class LevelCompletePanel : MonoBehaviour
 
 		Result.text = fenladex.NumberFormatter.FormatTime((int)LevelCompleteMevent.LevelComplete.Score);
 
-		int star = (int)LevelCompleteMevent.LevelComplete.Stars;
+		int star = LevelCompleteMevent.LevelComplete.Stars;
 		for (int i = 0; i < star; i++)
 		{
 			Stars[i].SetActive(true);
